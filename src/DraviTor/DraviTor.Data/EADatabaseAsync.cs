@@ -13,6 +13,7 @@ namespace DraviTor.Data
         {
             _database = new SQLiteAsyncConnection (dbPath);
             _database.CreateTableAsync<Models.Item> ().Wait ();
+            _database.CreateTableAsync<Models.Login> ().Wait ();
         }
 
 
@@ -23,7 +24,7 @@ namespace DraviTor.Data
 
         public Task<List<Models.Item>> GetItemsNotDoneAsync ()
         {
-            return _database.QueryAsync<Models.Item> ("SELECT * FROM [Adherents] ");
+            return _database.QueryAsync<Models.Item> ("SELECT * FROM [Item] ");
         }
 
         public Task<Models.Item> GetItemAsync (string id)
