@@ -24,7 +24,10 @@ namespace DraviTor.Example
                 {
                     Console.WriteLine("Aucun bouton « " + line.Trim() + " » : tel, sms, share ou envelope.");
                 }
-                button?.SendClicked();
+                else
+                {
+                    button.SendClicked();
+                }
             }
         }
     }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 
@@ -121,12 +120,13 @@ namespace Xamarin.Forms
             }
         }
 
+        // the elements named by x:Name
+        internal Dictionary<string, Element> Names { get; } = new Dictionary<string, Element>();
+
         protected T FindByName<T>(string name) where T : Element
         {
             return (T)Names[name];
         }
-
-        internal Dictionary<string, Element> Names { get; } = new Dictionary<string, Element>();
 
         public Task DisplayAlert(string title, string message, string cancel)
         {

@@ -40,9 +40,9 @@ namespace Xamarin.Forms.Xaml
 
         static void Apply(Element element, XElement node, Page page)
         {
+            var type = element.GetType();
             foreach (var attribute in node.Attributes())
             {
-                var type = element.GetType();
                 var value = attribute.Value;
                 var clicked = type.GetEvent(attribute.Name.LocalName);
                 var property = type.GetProperty(attribute.Name.LocalName);
