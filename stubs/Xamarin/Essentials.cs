@@ -1,4 +1,5 @@
-// Stand-in for Xamarin.Essentials: the phone's cache folder and its share sheet, written to standard output.
+// Stand-in for Xamarin.Essentials: the phone's cache folder and its share sheet, written to standard output
+// and closed back on the UI thread.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -32,10 +33,10 @@ namespace Xamarin.Essentials
 
     public static class Share
     {
-        public static Task RequestAsync(ShareFileRequest request)
+        public static async Task RequestAsync(ShareFileRequest request)
         {
             Console.WriteLine("Partage : " + request.Title + " - " + request.File.FullPath);
-            return Task.CompletedTask;
+            await Task.Yield();
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using DraviTor.Models;
 using DraviTor.ViewModels;
 using DraviTor.Views;
@@ -34,6 +37,22 @@ namespace DraviTor.Tests
             return output.ToString();
         }
 
+        // The phone's UI thread: what is posted to it runs once the tap in hand has returned.
+        class UiThread : SynchronizationContext
+        {
+            readonly Queue<Action> posted = new Queue<Action>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                lock (posted) posted.Enqueue(() => d(state));
+            }
+
+            public void RunPosted()
+            {
+                while (posted.Count > 0) posted.Dequeue()();
+            }
+        }
+
         static int VisibleCallButtons(Page page)
         {
             return page.Children.OfType<ImageButton>().Count(b => b.IsVisible && b.Source.File == "tel.png");
@@ -49,6 +68,7 @@ namespace DraviTor.Tests
                 page.Children.OfType<Label>().Select(l => l.Text).Where(t => !t.EndsWith(":")));
             Assert.Equal(3, VisibleCallButtons(page));
             Assert.Equal(1, VisibleCallButtons(Show(Martin("", " "))));
+            Assert.Equal(1, VisibleCallButtons(Show(Martin(null, null))));
         }
 
         [Fact]
@@ -64,6 +84,11 @@ namespace DraviTor.Tests
                 Assert.Contains("\r\n" + line + "\r\n", vcard);
             }
             Assert.Contains("Contact Boulangerie Martin - " + file, output);
+
+            // The sheet closes back on the UI thread, so the tap must not wait for it there.
+            var ui = new UiThread();
+            var tap = Task.Run(() => { SynchronizationContext.SetSynchronizationContext(ui); Tap(Show(Martin()), "share"); ui.RunPosted(); });
+            Assert.True(tap.Wait(TimeSpan.FromSeconds(10)));
         }
 
         [Fact]
@@ -71,10 +96,14 @@ namespace DraviTor.Tests
         {
             Assert.Contains("tel:+33612345678", Tap(Show(Martin()), "tel"));
             Assert.Contains("tel:+41220000000", Tap(Show(Martin("", "+41 22 000 00 00")), "tel"));
+            Assert.Contains("tel:+33478000000", Tap(Show(Martin(null)), "tel"));
 
-            var output = Tap(Show(Martin("", "")), "tel");
-            Assert.Contains("aucun numéro de téléphone dans la fiche...", output);
-            Assert.DoesNotContain("Ouvre", output);
+            foreach (var none in new[] { "", null })
+            {
+                var output = Tap(Show(Martin(none, none)), "tel");
+                Assert.Contains("aucun numéro de téléphone dans la fiche...", output);
+                Assert.DoesNotContain("Ouvre", output);
+            }
         }
 
         [Fact]
@@ -82,9 +111,12 @@ namespace DraviTor.Tests
         {
             Assert.Contains("sms:+33612345678", Tap(Show(Martin()), "sms"));
 
-            var output = Tap(Show(Martin("")), "sms");
-            Assert.Contains("Action impossible - aucun numéro de téléphone mobile dans la fiche...", output);
-            Assert.DoesNotContain("Ouvre", output);
+            foreach (var none in new[] { "", null })
+            {
+                var output = Tap(Show(Martin(none)), "sms");
+                Assert.Contains("Action impossible - aucun numéro de téléphone mobile dans la fiche...", output);
+                Assert.DoesNotContain("Ouvre", output);
+            }
         }
 
         [Fact]

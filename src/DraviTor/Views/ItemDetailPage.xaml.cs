@@ -22,8 +22,8 @@ namespace DraviTor.Views
 
             if (viewModel != null && viewModel.Item != null)
             {
-                imgTelMobile.IsVisible = !string.IsNullOrEmpty(viewModel.Item.TelMobile.Trim());
-                imgTel2.IsVisible = !string.IsNullOrEmpty(viewModel.Item.Tel2.Trim());
+                imgTelMobile.IsVisible = !string.IsNullOrEmpty(viewModel.Item.TelMobile?.Trim());
+                imgTel2.IsVisible = !string.IsNullOrEmpty(viewModel.Item.Tel2?.Trim());
             }
         }
 
@@ -38,7 +38,7 @@ namespace DraviTor.Views
             viewModel = new ItemDetailViewModel(item);
             BindingContext = viewModel;
         }
-        void Button_Clicked(System.Object sender, System.EventArgs e)
+        async void Button_Clicked(System.Object sender, System.EventArgs e)
         {
             string contactVcfName = String.Format("{0}.vcf",viewModel.Item.NomEntreprise);
             string vcard = string.Format("\r\nBEGIN:VCARD"
@@ -70,12 +70,11 @@ namespace DraviTor.Views
             File.WriteAllText(contactFilePath, vcard);
 
 
-            var task = Share.RequestAsync(new ShareFileRequest
+            await Share.RequestAsync(new ShareFileRequest
             {
                 Title = "Contact " + viewModel.Item.NomEntreprise,
                 File = new ShareFile(contactFilePath)
             });
-            task.Wait();
 
         }
         // send a Call
@@ -83,11 +82,11 @@ namespace DraviTor.Views
         {
             try
             {
-                if (!string.IsNullOrEmpty(viewModel.Item.TelMobile.Trim()))
+                if (!string.IsNullOrEmpty(viewModel.Item.TelMobile?.Trim()))
                 {
                     Device.OpenUri(new Uri("tel:" + formatTelNumber(viewModel.Item.TelMobile)));
                 }
-                else if (!string.IsNullOrEmpty(viewModel.Item.Tel2.Trim()))
+                else if (!string.IsNullOrEmpty(viewModel.Item.Tel2?.Trim()))
                 { 
                     Device.OpenUri(new Uri("tel:" + formatTelNumber(viewModel.Item.Tel2)));
                 }
@@ -105,7 +104,7 @@ namespace DraviTor.Views
         {
             try
             {
-                if (!string.IsNullOrEmpty(viewModel.Item.TelMobile.Trim()))
+                if (!string.IsNullOrEmpty(viewModel.Item.TelMobile?.Trim()))
                 {
                     Device.OpenUri(new Uri("sms:" + formatTelNumber(viewModel.Item.TelMobile)));
                 }
