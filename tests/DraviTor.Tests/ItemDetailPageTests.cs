@@ -72,7 +72,7 @@ namespace DraviTor.Tests
         }
 
         [Fact]
-        public void ShareWritesTheVCardAndSharesIt()
+        public async Task ShareWritesTheVCardAndSharesIt()
         {
             var output = Tap(Show(Martin()), "share");
 
@@ -88,7 +88,7 @@ namespace DraviTor.Tests
             // The sheet closes back on the UI thread, so the tap must not wait for it there.
             var ui = new UiThread();
             var tap = Task.Run(() => { SynchronizationContext.SetSynchronizationContext(ui); Tap(Show(Martin()), "share"); ui.RunPosted(); });
-            Assert.True(tap.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Same(tap, await Task.WhenAny(tap, Task.Delay(TimeSpan.FromSeconds(10))));
         }
 
         [Fact]
