@@ -31,11 +31,7 @@ namespace DraviTor.Views
         {
             InitializeComponent();
 
-            var item = new DraviTor.Models.Item
-            {
-            };
-
-            viewModel = new ItemDetailViewModel(item);
+            viewModel = new ItemDetailViewModel(new DraviTor.Models.Item());
             BindingContext = viewModel;
         }
         async void Button_Clicked(System.Object sender, System.EventArgs e)
